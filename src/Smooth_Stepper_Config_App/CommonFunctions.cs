@@ -8,6 +8,21 @@ using System.Reflection;
 namespace Smooth_Stepper_Config_App
 {
     /// <summary>
+    /// The Windows versions that DetermineWindowsVersion tells apart
+    /// </summary>
+    public enum WINDOWS_VERSION
+    {
+        UNKNOWN,
+        PRE_XP,
+        XP,
+        VISTA_OR_SERVER_2008,
+        W7_OR_SERVER_2008_R2,
+        W8_0_OR_SERVER_2012,
+        W8_1_OR_SERVER_2012_R2,
+        W10
+    };
+
+    /// <summary>
     /// Windows version detection and firewall exception helpers
     /// </summary>
     public class CommonFunctions
