@@ -62,8 +62,6 @@ namespace Smooth_Stepper_Config_App
             }
             else
             {
-                // Windows 8.1 and later can report 6.2 to applications that don't declare them in
-                // a manifest. In that case this gives W8_0 even on newer systems.
                 System.OperatingSystem osInfo = System.Environment.OSVersion;
                 // determine OS according to version number
                 if (osInfo.Platform == System.PlatformID.Win32NT && (osInfo.Version.Major >= 6))
@@ -256,7 +254,7 @@ namespace Smooth_Stepper_Config_App
                 }
                 else if (GetWindowsVersion() == WINDOWS_VERSION.XP)
                 {
-                    Console.WriteLine("Windows XP, Add Oblalin SCU Firewall exception:\r\n");
+                    Console.WriteLine("Windows XP, Remove Oblalin SCU Firewall exception:\r\n");
 
                     // remove existing "ports open" in Firewall
                     title = "Remove old Oblalin SCU Firewall exception";
@@ -266,7 +264,7 @@ namespace Smooth_Stepper_Config_App
                     GetWindowsVersion() == WINDOWS_VERSION.W7_OR_SERVER_2008_R2 || GetWindowsVersion() == WINDOWS_VERSION.W8_0_OR_SERVER_2012
                     || GetWindowsVersion() == WINDOWS_VERSION.W8_1_OR_SERVER_2012_R2)
                 {
-                    Console.WriteLine("Windows Vista, 7, 8, 10 or Server, Add Oblalin SCU Firewall exceptions:\r\n\r\n");
+                    Console.WriteLine("Windows Vista, 7, 8, 10 or Server, Remove Oblalin SCU Firewall exceptions:\r\n\r\n");
 
                     // remove existing "ports open" in Firewall
                     title = "Remove old Oblalin SCU Firewall exception";
