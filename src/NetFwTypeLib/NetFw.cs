@@ -52,7 +52,9 @@ namespace NetFwTypeLib
         INetFwProfile CurrentProfile { get; }
     }
 
-    [TypeIdentifier, Guid("174A0DDA-E9F9-449D-993B-21AB667CA456"), InterfaceType(ComInterfaceType.InterfaceIsDual), ComImport]
+    // Called through IDispatch by DispId: only some of the interface's members are declared here,
+    // so their vtable slots would not match the real interface.
+    [TypeIdentifier, Guid("174A0DDA-E9F9-449D-993B-21AB667CA456"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), ComImport]
     public interface INetFwProfile
     {
         [DispId(2)]
