@@ -264,12 +264,17 @@ namespace Smooth_Stepper_Config_App {
         /// WMI.
         /// </summary>
         private void btnClickedRefreshStatus(object sender, RoutedEventArgs e) {
-            // This call is outside the try block, so a COM failure here propagates to the caller,
-            // including the constructor.
-            if (GetFirewallEnabled()) {
-                WindowsFirewallEnabled.Text = "Windows Firewall Enabled";
-            } else {
-                WindowsFirewallEnabled.Text = "Windows Firewall DISABLED";
+            // A COM failure here, such as a stopped firewall service, is shown in place of the
+            // state, so the window still opens and the products are still listed.
+            try {
+                if (GetFirewallEnabled()) {
+                    WindowsFirewallEnabled.Text = "Windows Firewall Enabled";
+                } else {
+                    WindowsFirewallEnabled.Text = "Windows Firewall DISABLED";
+                }
+            }
+            catch (Exception ex) {
+                WindowsFirewallEnabled.Text = ex.Message;
             }
             try {
                 // Major version 6 and above (Vista onward) use the SecurityCenter2 namespace, and
@@ -362,11 +367,11 @@ namespace Smooth_Stepper_Config_App {
                         }
 
                         switch (dwProductUpto) {
-                            case 0x00:
+                            case 0x10:
                                 OtherSoftware.Text += "Updated? Old Definitions" + "\r\n"
                                 + "\t";
                                 break;
-                            case 0x10:
+                            case 0x00:
                                 OtherSoftware.Text += "Updated? Yes " + "\r\n"
                                 + "\t";
                                 break;
