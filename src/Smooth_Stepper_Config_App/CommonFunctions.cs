@@ -299,6 +299,7 @@ namespace Smooth_Stepper_Config_App
 
                 Console.WriteLine("netsh " + command + "\r\n");
                 Console.WriteLine(proc.StandardOutput.ReadToEnd());
+                proc.Dispose();
             }       // end try
             catch
             {

@@ -608,6 +608,7 @@ namespace Smooth_Stepper_Config_App
                     txtLog.Text += lastRunStringUsedForTesting + "\r\n" + lastProcessInfoUsedForTesting.Arguments + "\r\r\n" + lastProcessUsedForTesting.StandardOutput.ReadToEnd();
                     txtLog.Text += "Since you changed the network name, you will need to close this window and then reopen it before you may make any other changes to the Network Adapter.";
                 }
+                lastProcessUsedForTesting.Dispose();
             }
             catch
             {
@@ -657,7 +658,7 @@ namespace Smooth_Stepper_Config_App
                 lastProcessUsedForTesting.Start();
                 txtLog.Text += lastRunStringUsedForTesting + "\r\n" + lastProcessInfoUsedForTesting.Arguments + "\r\r\n" + lastProcessUsedForTesting.StandardOutput.ReadToEnd();
                 txtLog.Text += "Since you changed the network name, you will need to close this window and then reopen it before you may make any other changes to the Network Adapter.";
-
+                lastProcessUsedForTesting.Dispose();
             }
             catch
             {
