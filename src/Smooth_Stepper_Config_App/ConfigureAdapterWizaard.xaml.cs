@@ -465,68 +465,73 @@ namespace Smooth_Stepper_Config_App
         }
 
         /// <summary>
-        /// Checks the address, mask and gateway text, then runs netsh to set the address,
-        /// optionally the DNS server and optionally a new adapter name. It returns false only when
-        /// a field fails to parse or the user cancels a warning. Once the netsh commands begin it
-        /// always returns true, because any exception there is caught and the method still reaches
-        /// the closing log lines.
+        /// Checks the address, mask and gateway text outside the DHCP stage, then runs netsh to set
+        /// the address, optionally the DNS server and optionally a new adapter name. It returns
+        /// false only when a field fails to parse or the user cancels a warning. Once the netsh
+        /// commands begin it always returns true, because any exception there is caught and the
+        /// method still reaches the closing log lines.
         /// </summary>
         private bool ApplySettings()
         {
             IPAddress TestAddress;
 
-            try
+            // The DHCP stage hides these boxes and sends none of them, so they are only checked
+            // for a static address.
+            if (AdapterWizardStage != ADAPTER_WIZARD_STAGE.DHCP)
             {
-                TestAddress = IPAddress.Parse(txtIP.Text);
-            }
-            catch
-            {
-                txtLog.Text = "Invalid IP address, please change it and try again.";
-                return false;
-            }
-
-            // This compares the raw text, so only this exact spelling of the controller address
-            // triggers the warning.
-            if (txtIP.Text == "10.9.9.9")
-            {
-                System.Windows.Forms.DialogResult IPresult = System.Windows.Forms.MessageBox.Show("The IP address you are specifying for your network adapter is the same as the default SmoothStepper IP address \"10.9.9.9\"  Are you really sure you want to use that value?", "Potentially conflicting IP:", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Question);
-                if (IPresult != System.Windows.Forms.DialogResult.OK)
+                try
                 {
-                    txtLog.Text = "Please change the IP address and try again.";
+                    TestAddress = IPAddress.Parse(txtIP.Text);
+                }
+                catch
+                {
+                    txtLog.Text = "Invalid IP address, please change it and try again.";
                     return false;
                 }
-            }
 
-            try
-            {
-                TestAddress = IPAddress.Parse(txtSubnet.Text);
-            }
-            catch
-            {
-                txtLog.Text = "Invalid Subnet mask, please change it and try again.";
-                return false;
-            }
-
-            // Any mask other than this exact string asks for confirmation, even when it is a valid
-            // mask.
-            if (txtSubnet.Text != "255.255.255.0")
-            {
-                System.Windows.Forms.DialogResult Subnetresult = System.Windows.Forms.MessageBox.Show("The typical Subnet mask is \"255.255.255.0\".  Are you sure you want to use your non-typical value of \"" + txtSubnet.Text + "\"?", "Non-typical Subnet mask:", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Question);
-                if (Subnetresult != System.Windows.Forms.DialogResult.OK)
+                // This compares the raw text, so only this exact spelling of the controller
+                // address triggers the warning.
+                if (txtIP.Text == "10.9.9.9")
                 {
-                    txtLog.Text = "Please change the IP address and try again.";
+                    System.Windows.Forms.DialogResult IPresult = System.Windows.Forms.MessageBox.Show("The IP address you are specifying for your network adapter is the same as the default SmoothStepper IP address \"10.9.9.9\"  Are you really sure you want to use that value?", "Potentially conflicting IP:", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Question);
+                    if (IPresult != System.Windows.Forms.DialogResult.OK)
+                    {
+                        txtLog.Text = "Please change the IP address and try again.";
+                        return false;
+                    }
+                }
+
+                try
+                {
+                    TestAddress = IPAddress.Parse(txtSubnet.Text);
+                }
+                catch
+                {
+                    txtLog.Text = "Invalid Subnet mask, please change it and try again.";
                     return false;
                 }
-            }
 
-            try
-            {
-                TestAddress = IPAddress.Parse(txtGateway.Text);
-            }
-            catch
-            {
-                txtLog.Text = "Invalid Gateway address, please change it and try again.";
-                return false;
+                // Any mask other than this exact string asks for confirmation, even when it is a
+                // valid mask.
+                if (txtSubnet.Text != "255.255.255.0")
+                {
+                    System.Windows.Forms.DialogResult Subnetresult = System.Windows.Forms.MessageBox.Show("The typical Subnet mask is \"255.255.255.0\".  Are you sure you want to use your non-typical value of \"" + txtSubnet.Text + "\"?", "Non-typical Subnet mask:", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Question);
+                    if (Subnetresult != System.Windows.Forms.DialogResult.OK)
+                    {
+                        txtLog.Text = "Please change the IP address and try again.";
+                        return false;
+                    }
+                }
+
+                try
+                {
+                    TestAddress = IPAddress.Parse(txtGateway.Text);
+                }
+                catch
+                {
+                    txtLog.Text = "Invalid Gateway address, please change it and try again.";
+                    return false;
+                }
             }
 
             try
