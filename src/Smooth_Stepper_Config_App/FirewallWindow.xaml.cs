@@ -33,8 +33,7 @@ namespace Smooth_Stepper_Config_App {
         /// </summary>
         public bool GetFirewallEnabled() {
             NetFwTypeLib.INetFwMgr firewallManager = GetFirewallManager();
-            bool isFirewallEnabled = firewallManager.LocalPolicy.CurrentProfile.FirewallEnabled;
-            return isFirewallEnabled;
+            return firewallManager.LocalPolicy.CurrentProfile.FirewallEnabled;
         }
 
         /// <summary>
@@ -78,13 +77,13 @@ namespace Smooth_Stepper_Config_App {
         /// </summary>
         protected internal bool isAppFound(string appName) {
             bool appFound = false;
-            Type objFwPolicy2 = null;
+            Type fwMgrType = null;
             NetFwTypeLib.INetFwMgr fwMgr = null;
             NetFwTypeLib.INetFwAuthorizedApplications fwApps = null;
             NetFwTypeLib.INetFwAuthorizedApplication fwApp = null;
             try {               
-                objFwPolicy2 = Type.GetTypeFromProgID("HNetCfg.FwMgr");
-                fwMgr = Activator.CreateInstance(objFwPolicy2) as INetFwMgr;
+                fwMgrType = Type.GetTypeFromProgID("HNetCfg.FwMgr");
+                fwMgr = Activator.CreateInstance(fwMgrType) as INetFwMgr;
                 // The authorized-application list is only checked while the firewall is on.
                 if (fwMgr.LocalPolicy.CurrentProfile.FirewallEnabled) {
                     fwApps = fwMgr.LocalPolicy.CurrentProfile.AuthorizedApplications;
@@ -101,8 +100,8 @@ namespace Smooth_Stepper_Config_App {
             catch (Exception e) {
                 MessageBox.Show(e.Message);
             } finally {
-                if (objFwPolicy2 != null) {
-                    objFwPolicy2 = null;
+                if (fwMgrType != null) {
+                    fwMgrType = null;
                 }
 
                 if (fwMgr != null) {
@@ -127,13 +126,13 @@ namespace Smooth_Stepper_Config_App {
         protected internal bool isPortFound(int portNumber) {
             bool portFound = false;
             NetFwTypeLib.INetFwOpenPorts fwOpenPorts = null;
-            Type objFwPolicy2 = null;
+            Type fwMgrType = null;
             NetFwTypeLib.INetFwMgr fwMgr = null;
             NetFwTypeLib.INetFwOpenPort fwOpenPort = null;
             
             try {
-                objFwPolicy2 = Type.GetTypeFromProgID("HNetCfg.FwMgr");
-                fwMgr = Activator.CreateInstance(objFwPolicy2) as INetFwMgr;
+                fwMgrType = Type.GetTypeFromProgID("HNetCfg.FwMgr");
+                fwMgr = Activator.CreateInstance(fwMgrType) as INetFwMgr;
                 fwOpenPorts = fwMgr.LocalPolicy.CurrentProfile.GloballyOpenPorts;
                 System.Collections.IEnumerator OpenPortsEnumerator = fwOpenPorts.GetEnumerator();
                 while (OpenPortsEnumerator.MoveNext()) {
@@ -153,8 +152,8 @@ namespace Smooth_Stepper_Config_App {
                     fwOpenPorts = null;
                 }
 
-                if (objFwPolicy2 != null) {
-                    objFwPolicy2 = null;
+                if (fwMgrType != null) {
+                    fwMgrType = null;
                 }
 
                 if (fwMgr != null) {
@@ -279,8 +278,8 @@ namespace Smooth_Stepper_Config_App {
             try {
                 // Major version 6 and above (Vista onward) use the SecurityCenter2 namespace, and
                 // older systems use SecurityCenter.
-                string windowsversion = System.Environment.OSVersion.Version.Major > 5 ? "SecurityCenter2" : "SecurityCenter";
-                ManagementScope scope = new ManagementScope(String.Format("\\\\{0}\\root\\{1}", "localhost", windowsversion), null);
+                string securityCenterNamespace = System.Environment.OSVersion.Version.Major > 5 ? "SecurityCenter2" : "SecurityCenter";
+                ManagementScope scope = new ManagementScope(String.Format("\\\\{0}\\root\\{1}", "localhost", securityCenterNamespace), null);
                 scope.Connect();
                 ObjectQuery query = new ObjectQuery("SELECT * FROM FirewallProduct");
                 ManagementObjectSearcher searcher =
