@@ -536,34 +536,34 @@ namespace Smooth_Stepper_Config_App
 
             try
             {
-                string lastRunStringUsedForTesting = "";
-                Process lastProcessUsedForTesting = new Process();
-                ProcessStartInfo lastProcessInfoUsedForTesting = new ProcessStartInfo("netsh", "");
+                string commandTitle = "";
+                Process netshProcess = new Process();
+                ProcessStartInfo netshStartInfo = new ProcessStartInfo("netsh", "");
 
                 if (AdapterWizardStage == ADAPTER_WIZARD_STAGE.DHCP)
                 {
-                    lastRunStringUsedForTesting = "Set IP with DHCP";
-                    lastProcessInfoUsedForTesting.Arguments = "interface ip set address name=\"" + AdapterName + "\" source=dhcp ";
+                    commandTitle = "Set IP with DHCP";
+                    netshStartInfo.Arguments = "interface ip set address name=\"" + AdapterName + "\" source=dhcp ";
                 }
                 else
                 {
-                    lastRunStringUsedForTesting = "Set IP statically";
+                    commandTitle = "Set IP statically";
                     // This static branch serves both the RECCOMENDED_ESS and STATIC stages. In
                     // both, the values come from the text boxes, which were already parsed above,
                     // so each one is a single token in the argument list. gwmetric=9999 gives this
                     // gateway a very high cost, so routes through other adapters are preferred
                     // over it.
-                    lastProcessInfoUsedForTesting.Arguments = "interface ip set address name=\"" + AdapterName + "\" source=static     addr=" + txtIP.Text + "    mask=" + txtSubnet.Text + "    gateway=" + txtGateway.Text + "   gwmetric=9999 ";
+                    netshStartInfo.Arguments = "interface ip set address name=\"" + AdapterName + "\" source=static     addr=" + txtIP.Text + "    mask=" + txtSubnet.Text + "    gateway=" + txtGateway.Text + "   gwmetric=9999 ";
                 }
-                lastProcessInfoUsedForTesting.UseShellExecute = false;
-                lastProcessUsedForTesting.StartInfo = lastProcessInfoUsedForTesting;
-                lastProcessUsedForTesting.StartInfo.RedirectStandardOutput = true;
-                lastProcessUsedForTesting.Start();
+                netshStartInfo.UseShellExecute = false;
+                netshProcess.StartInfo = netshStartInfo;
+                netshProcess.StartInfo.RedirectStandardOutput = true;
+                netshProcess.Start();
                 // ReadToEnd blocks until netsh closes its output, so each command has finished
                 // before the same Process object is started again below. Because Arguments is
                 // changed on the shared ProcessStartInfo, each later Start runs with the new
                 // command line.
-                txtLog.Text = lastRunStringUsedForTesting + "\r\n" + lastProcessInfoUsedForTesting.Arguments + "\r\r\n" + lastProcessUsedForTesting.StandardOutput.ReadToEnd();
+                txtLog.Text = commandTitle + "\r\n" + netshStartInfo.Arguments + "\r\r\n" + netshProcess.StandardOutput.ReadToEnd();
 
                 // DNS is only offered in the STATIC stage. A bad DNS entry is reported in the log
                 // but does not abort the method, since the address change has already been applied
@@ -580,15 +580,15 @@ namespace Smooth_Stepper_Config_App
                         }
                         else
                         {
-                            lastRunStringUsedForTesting = "Set DNS";
+                            commandTitle = "Set DNS";
                             // The parsed address is written back with ToString, so the text placed
                             // in the command is the parsed form rather than the raw input.
-                            lastProcessInfoUsedForTesting.Arguments = "interface ip set dns \"" + AdapterName + "\" static " + dnsAddress.ToString() + " primary ";
-                            lastProcessInfoUsedForTesting.UseShellExecute = false;
-                            lastProcessUsedForTesting.StartInfo = lastProcessInfoUsedForTesting;
-                            lastProcessUsedForTesting.StartInfo.RedirectStandardOutput = true;
-                            lastProcessUsedForTesting.Start();
-                            txtLog.Text += lastRunStringUsedForTesting + "\r\n" + lastProcessInfoUsedForTesting.Arguments + "\r\r\n" + lastProcessUsedForTesting.StandardOutput.ReadToEnd();
+                            netshStartInfo.Arguments = "interface ip set dns \"" + AdapterName + "\" static " + dnsAddress.ToString() + " primary ";
+                            netshStartInfo.UseShellExecute = false;
+                            netshProcess.StartInfo = netshStartInfo;
+                            netshProcess.StartInfo.RedirectStandardOutput = true;
+                            netshProcess.Start();
+                            txtLog.Text += commandTitle + "\r\n" + netshStartInfo.Arguments + "\r\r\n" + netshProcess.StandardOutput.ReadToEnd();
                         }
                     }
                 }
@@ -602,18 +602,18 @@ namespace Smooth_Stepper_Config_App
                     btnGoBack.Visibility = System.Windows.Visibility.Hidden;
 
                     txtLog.Text += "\r\n";
-                    lastRunStringUsedForTesting = "Set Adapter Name";
+                    commandTitle = "Set Adapter Name";
                     // StripQuotes keeps the new name from closing the quoted newname argument
                     // early. For example, a name typed as My"Net is sent as MyNet.
-                    lastProcessInfoUsedForTesting.Arguments = "interface set interface name=\"" + AdapterName + "\" newname=\"" + StripQuotes(txtName.Text) + "\" ";
-                    lastProcessInfoUsedForTesting.UseShellExecute = false;
-                    lastProcessUsedForTesting.StartInfo = lastProcessInfoUsedForTesting;
-                    lastProcessUsedForTesting.StartInfo.RedirectStandardOutput = true;
-                    lastProcessUsedForTesting.Start();
-                    txtLog.Text += lastRunStringUsedForTesting + "\r\n" + lastProcessInfoUsedForTesting.Arguments + "\r\r\n" + lastProcessUsedForTesting.StandardOutput.ReadToEnd();
+                    netshStartInfo.Arguments = "interface set interface name=\"" + AdapterName + "\" newname=\"" + StripQuotes(txtName.Text) + "\" ";
+                    netshStartInfo.UseShellExecute = false;
+                    netshProcess.StartInfo = netshStartInfo;
+                    netshProcess.StartInfo.RedirectStandardOutput = true;
+                    netshProcess.Start();
+                    txtLog.Text += commandTitle + "\r\n" + netshStartInfo.Arguments + "\r\r\n" + netshProcess.StandardOutput.ReadToEnd();
                     txtLog.Text += "Since you changed the network name, you will need to close this window and then reopen it before you may make any other changes to the Network Adapter.";
                 }
-                lastProcessUsedForTesting.Dispose();
+                netshProcess.Dispose();
             }
             catch
             {
@@ -632,17 +632,17 @@ namespace Smooth_Stepper_Config_App
         {
             try
             {
-                string lastRunStringUsedForTesting = "";
-                Process lastProcessUsedForTesting = new Process();
-                ProcessStartInfo lastProcessInfoUsedForTesting = new ProcessStartInfo("netsh", "");
+                string commandTitle = "";
+                Process netshProcess = new Process();
+                ProcessStartInfo netshStartInfo = new ProcessStartInfo("netsh", "");
 
-                lastRunStringUsedForTesting = "Set IP statically";
-                lastProcessInfoUsedForTesting.Arguments = "interface ip set address name=\"" + AdapterName + "\" source=static    addr=10.9.9.2    mask=255.255.255.0    gateway=10.9.9.9      gwmetric=9999 ";
-                lastProcessInfoUsedForTesting.UseShellExecute = false;
-                lastProcessUsedForTesting.StartInfo = lastProcessInfoUsedForTesting;
-                lastProcessUsedForTesting.StartInfo.RedirectStandardOutput = true;
-                lastProcessUsedForTesting.Start();
-                txtLog.Text = lastRunStringUsedForTesting + "\r\n" + lastProcessInfoUsedForTesting.Arguments + "\r\r\n" + lastProcessUsedForTesting.StandardOutput.ReadToEnd();
+                commandTitle = "Set IP statically";
+                netshStartInfo.Arguments = "interface ip set address name=\"" + AdapterName + "\" source=static    addr=10.9.9.2    mask=255.255.255.0    gateway=10.9.9.9      gwmetric=9999 ";
+                netshStartInfo.UseShellExecute = false;
+                netshProcess.StartInfo = netshStartInfo;
+                netshProcess.StartInfo.RedirectStandardOutput = true;
+                netshProcess.Start();
+                txtLog.Text = commandTitle + "\r\n" + netshStartInfo.Arguments + "\r\r\n" + netshProcess.StandardOutput.ReadToEnd();
 
                 // The counter is incremented and saved before the rename, so every call produces a
                 // new name even if the rename then fails. For example, a stored value of 3 gives
@@ -653,17 +653,17 @@ namespace Smooth_Stepper_Config_App
                 btnGoBack.Visibility = System.Windows.Visibility.Hidden;
 
                 txtLog.Text += "\r\n";
-                lastRunStringUsedForTesting = "Set Adapter Name";
+                commandTitle = "Set Adapter Name";
                 // The rename uses the old AdapterName, which this method never changes, for the
                 // same reason given in ApplySettings.
-                lastProcessInfoUsedForTesting.Arguments = "interface set interface name=\"" + AdapterName + "\" newname=\"SmoothStepper Network " + Properties.Settings.Default.NetworkNameNumber + "\" ";
-                lastProcessInfoUsedForTesting.UseShellExecute = false;
-                lastProcessUsedForTesting.StartInfo = lastProcessInfoUsedForTesting;
-                lastProcessUsedForTesting.StartInfo.RedirectStandardOutput = true;
-                lastProcessUsedForTesting.Start();
-                txtLog.Text += lastRunStringUsedForTesting + "\r\n" + lastProcessInfoUsedForTesting.Arguments + "\r\r\n" + lastProcessUsedForTesting.StandardOutput.ReadToEnd();
+                netshStartInfo.Arguments = "interface set interface name=\"" + AdapterName + "\" newname=\"SmoothStepper Network " + Properties.Settings.Default.NetworkNameNumber + "\" ";
+                netshStartInfo.UseShellExecute = false;
+                netshProcess.StartInfo = netshStartInfo;
+                netshProcess.StartInfo.RedirectStandardOutput = true;
+                netshProcess.Start();
+                txtLog.Text += commandTitle + "\r\n" + netshStartInfo.Arguments + "\r\r\n" + netshProcess.StandardOutput.ReadToEnd();
                 txtLog.Text += "Since you changed the network name, you will need to close this window and then reopen it before you may make any other changes to the Network Adapter.";
-                lastProcessUsedForTesting.Dispose();
+                netshProcess.Dispose();
             }
             catch
             {
