@@ -17,7 +17,7 @@ namespace Smooth_Stepper_Config_App {
             string SmoothStepperAdapterType,
             string SmoothStepperAdapterIP,
             string SmoothStepperBootpPacketsReceived,
-            byte[] SmoothStepperData) {
+            byte[] SmoothStepperPayload) {
             InitializeComponent();
             this.Title = "SmoothStepper Details";
             // Text fields are joined with CRLF line breaks so the wrapping TextBox shows one value
@@ -30,7 +30,7 @@ namespace Smooth_Stepper_Config_App {
                                     + "\r\n   Adapter Type = " + SmoothStepperAdapterType
                                     + "\r\n   Adapter IP =" + SmoothStepperAdapterIP
                                     + "\r\n   BOOTP Packets Received = " + SmoothStepperBootpPacketsReceived
-                                    + "\r\n   Payload Data = " + System.Text.Encoding.UTF8.GetString(SmoothStepperData);
+                                    + "\r\n   Payload Data = " + System.Text.Encoding.UTF8.GetString(SmoothStepperPayload);
         }
     }
 }
