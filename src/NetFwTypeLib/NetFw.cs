@@ -24,9 +24,8 @@ namespace NetFwTypeLib
     [TypeIdentifier, ComImport, Guid("F7898AF5-CAC4-4632-A2EC-DA06E5111AF2"), InterfaceType(ComInterfaceType.InterfaceIsDual)]
     public interface INetFwMgr
     {
-        [return: MarshalAs(UnmanagedType.Interface)]
         [DispId(1)]
-        INetFwPolicy LocalPolicy { get; }
+        INetFwPolicy LocalPolicy { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
     [ComImport, InterfaceType(ComInterfaceType.InterfaceIsDual), TypeIdentifier, Guid("E0483BA0-47FF-4D9C-A6D6-7741D0B195F7")]
@@ -48,8 +47,7 @@ namespace NetFwTypeLib
     public interface INetFwPolicy
     {
         [DispId(1)]
-        [return: MarshalAs(UnmanagedType.Interface)]
-        INetFwProfile CurrentProfile { get; }
+        INetFwProfile CurrentProfile { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
     // Called through IDispatch by DispId: only some of the interface's members are declared here,
@@ -59,11 +57,9 @@ namespace NetFwTypeLib
     {
         [DispId(2)]
         bool FirewallEnabled { get; [param: In] set; }
-        [return: MarshalAs(UnmanagedType.Interface)]
         [DispId(8)]
-        INetFwOpenPorts GloballyOpenPorts { get; }
+        INetFwOpenPorts GloballyOpenPorts { [return: MarshalAs(UnmanagedType.Interface)] get; }
         [DispId(10)]
-        [return: MarshalAs(UnmanagedType.Interface)]
-        INetFwAuthorizedApplications AuthorizedApplications { get; }
+        INetFwAuthorizedApplications AuthorizedApplications { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }
